@@ -40,9 +40,12 @@ namespace UnityEngine
 			Awaken(Objects);
 		}
 
-		static List<MonoBehaviour> Scripts(IEnumerable<GameObject> objects)
+		/// <summary>
+		/// The components of type T on those of objects that are in play.
+		/// </summary>
+		internal static List<T> InPlay<T>(IEnumerable<GameObject> objects)
 		{
-			return objects.Where(o => o.InPlay).SelectMany(o => o.Components.OfType<MonoBehaviour>()).ToList();
+			return objects.Where(o => o.InPlay).SelectMany(o => o.Components.OfType<T>()).ToList();
 		}
 
 		static object Send(Component component, string message, params object[] args)
@@ -53,7 +56,7 @@ namespace UnityEngine
 
 		static void Awaken(IEnumerable<GameObject> objects)
 		{
-			foreach (MonoBehaviour script in Scripts(objects))
+			foreach (MonoBehaviour script in InPlay<MonoBehaviour>(objects))
 			{
 				// The serializer leaves public lists empty, not null.
 				foreach (FieldInfo field in script.GetType().GetFields())
@@ -75,7 +78,7 @@ namespace UnityEngine
 		{
 			Input.Pressed = new HashSet<KeyCode>(keys);
 			Time.time += Time.deltaTime;
-			List<MonoBehaviour> scripts = Scripts(Objects);
+			List<MonoBehaviour> scripts = InPlay<MonoBehaviour>(Objects);
 			foreach (MonoBehaviour script in scripts.Where(s => !s.Started))
 			{
 				script.Started = true;
@@ -172,7 +175,7 @@ namespace UnityEngine
 		/// </summary>
 		static void Collide()
 		{
-			List<CapsuleCollider> colliders = Objects.Where(o => o.InPlay).SelectMany(o => o.Components.OfType<CapsuleCollider>()).ToList();
+			List<CapsuleCollider> colliders = InPlay<CapsuleCollider>(Objects);
 			Touching.RemoveWhere(pair => !colliders.Contains(pair.Item1) || !colliders.Contains(pair.Item2));
 			for (int i = 0; i < colliders.Count; i++)
 			{

@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T>()
 		{
-			return Engine.Objects.Where(o => o.InPlay).SelectMany(o => o.Components).OfType<T>().FirstOrDefault();
+			return Engine.InPlay<T>(Engine.Objects).FirstOrDefault();
 		}
 	}
 
