@@ -59,7 +59,8 @@ public class BaseMinion : MonoBehaviour
 	private void OnCollisionExit(Collision collision)
 	{
 		Transform other = collision.transform;
-		if (other.CompareTag("Minion"))
+		// Only an enemy leaving ends the fight; an ally that touched and left does not.
+		if (other.CompareTag("Minion") && collision.gameObject.GetComponent<BaseMinion>().Type != Type)
 		{
 			if (State != MinionState.Died)
 			{

@@ -132,10 +132,10 @@ public class MatchTests
 	[Fact]
 	public void TouchingEnemiesFightUntilOneDiesAndTheSurvivorWalksOn()
 	{
-		Hand(Tribal, Charm.Red, Charm.Red);
+		Hand(Tribal, Charm.Gray, Charm.Red, Charm.Red);
 		Hand(Emperor, Charm.Gray);
-		Run("W Keypad7", "W", "Alpha2 Keypad2");
-		BaseMinion Red = Tribal.MiddleMinions[0], Gray = Emperor.MiddleMinions[0];
+		Run("Q", "Alpha1", "wait 1", "W Keypad7", "W", "Alpha2 Keypad2");
+		BaseMinion Red = Tribal.MiddleMinions[0], Gray = Emperor.MiddleMinions[0], Ally = Tribal.LeftMinions[0];
 		for (int i = 0; i < 320 && Red.State == MinionState.Moving; i++)
 		{
 			Run("");
@@ -148,7 +148,13 @@ public class MatchTests
 		Assert.Contains(Game.FightSounds, s => s.isPlaying);
 		Run("");
 		Assert.Equal((15, 6), (Red.Health, Gray.Health));
-		Run("wait 1.1");
+		// An ally touching the fighter and leaving again ends no fight.
+		Ally.transform.position = new Vector3(Red.transform.position.x, 0, 0.8f);
+		Run("");
+		Ally.transform.position = Game.FirstPositions[0];
+		Run("");
+		Assert.Equal((MinionState.Fighting, 0f, true), (Red.State, Red.Speed, Red.FightParticle.activeSelf));
+		Run("wait 1");
 		Assert.Equal((MinionState.Died, 8), (Gray.State, Gray.gameObject.layer));
 		Assert.Empty(Emperor.MiddleMinions);
 		Assert.Equal((MinionState.Moving, 4f, false), (Red.State, Red.Speed, Red.FightParticle.activeSelf));
