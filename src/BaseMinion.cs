@@ -256,7 +256,7 @@ public class BaseMinion : MonoBehaviour
 	private void Explode()
 	{
 		// Player damage scales with remaining health, e.g. 20 of 40 health with Damage 10 deals 5.
-		float finalDamage = ((float) Health / (float) maxHealth) * Damage;
+		float finalDamage = ((float) Health / maxHealth) * Damage;
 
 		if (Type == MinionType.Player1)
 		{
